@@ -81,9 +81,6 @@ public class GamePlay : MonoBehaviour
 
     void Start()
     {
-        // Every saved key is wiped here, so each Get below returns its default of 0 and each value
-        // takes its fallback on every start.
-        PlayerPrefs.DeleteAll();
         targetMessageShow.SetActive(true);
         // PlayerPrefs.GetInt returns 0 for a missing key, so 0 counts as "unset". The fallback of
         // 20000 hundredths shows as 200 credits.
@@ -183,14 +180,14 @@ public class GamePlay : MonoBehaviour
             lineNo++;
             betLine.text = string.Empty + lineNo;
             lineShow[0].SetActive(true);
-            priCredit.text = string.Empty + totalCashValue / 100.00f;
             betLine.Commit();
-            currentPoint.text = string.Empty + totalCashValue / 100.00f;
 
             totalBet = betPointValue[betPoint] * lineNo;
             totalBetShow.text = string.Empty + totalBet;
             totalBetShow.Commit();
         }
+        priCredit.text = string.Empty + totalCashValue / 100.00f;
+        currentPoint.text = string.Empty + totalCashValue / 100.00f;
         levelNo.text = string.Empty + currentLevel;
         levelNo.Commit();
         priBetPoint.text = string.Empty + betPointValue[betPoint];
@@ -1003,6 +1000,7 @@ public class GamePlay : MonoBehaviour
         PlayerPrefs.SetFloat("_ProgressLevel_", progressLevel.Value);
         // The bonus is added in hundredths, the same unit as the cash value.
         totalCashValue += bonusPoint;
+        PlayerPrefs.SetInt("_CashValue_", totalCashValue);
         priCredit.text = string.Empty + totalCashValue / 100.00f;
         currentPoint.text = string.Empty + totalCashValue / 100.00f;
     }

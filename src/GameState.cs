@@ -1,0 +1,6 @@
+// Whether the reels are spinning.
+public enum GameState
+{
+    NotSpinning,
+    Spinning
+}
