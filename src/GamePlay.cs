@@ -119,11 +119,17 @@ public class GamePlay : MonoBehaviour
             initScore = 0;
             PlayerPrefs.SetFloat("_InitScore_", initScore);
         }
-        betPointValue = new float[] { 0.10f, 0.15f, 0.20f, 0.25f };
+        // The bet table of a later level and the index on it outlive the scene; a new game starts
+        // again on the first entry of the level 1 table.
+        if (betPointValue == null || PlayerPrefs.GetFloat("_BetPointValue_") == 0)
+        {
+            betPointValue = new float[] { 0.10f, 0.15f, 0.20f, 0.25f };
+            betPoint = 0;
+        }
         totalBet = betPointValue[betPoint] * lineNo;
         totalBetShow.text = string.Empty + totalBet;
         totalBetShow.Commit();
-        // This overwrites the entry at betPoint in the table built just above with the saved
+        // This overwrites the entry at betPoint in the table above with the saved
         // value, falling back to 0.10 when none is stored.
         betPointValue[betPoint] = PlayerPrefs.GetFloat("_BetPointValue_");
         if (betPointValue[betPoint] == 0)

@@ -28,6 +28,7 @@ public class GameTests
         PlayerPrefs.DeleteAll();
         GamePlay.lineNo = 0;
         GamePlay.betPoint = 0;
+        GamePlay.betPointValue = null;
         Engine.quit = false;
     }
 
@@ -313,6 +314,9 @@ public class GameTests
         Assert.Equal(credits + 20, Number("priCredit"), 0.001);
         Assert.Equal(0, Find("progressLevel").GetComponent<tk2dUIProgressBar>().Value);
         Assert.Equal(Math.Round((credits + 20) * 100), PlayerPrefs.GetInt("_CashValue_"));
+        // The bet on the level 2 table is kept when the table starts again in the same run.
+        Run("Escape", "Yes", "GameStartButton");
+        Assert.Equal("0.35", Text("priBetPoint"));
     }
 
     [Fact]
@@ -378,6 +382,7 @@ public class GameTests
 
         GamePlay.lineNo = 0;
         GamePlay.betPoint = 0;
+        GamePlay.betPointValue = null;
         StartTable();
         Assert.Equal(credits, Text("currentPoint"));
         Assert.Equal("0.15", Text("priScore"));
