@@ -671,11 +671,10 @@ public class GamePlay : MonoBehaviour
                 colPosOffset[i] = 0;
             }
 
-            foreach (BoxCollider controller in listButtons)
+            foreach (BoxCollider button in listButtons)
             {
-                controller.enabled = false;
-                tk2dSlicedSprite sprite;
-                sprite = controller.GetComponentInChildren<tk2dSlicedSprite>();
+                button.enabled = false;
+                tk2dSlicedSprite sprite = button.GetComponentInChildren<tk2dSlicedSprite>();
                 sprite.color = new Color(0.2f, 0.2f, 0.2f, 1.0f);
             }
 
@@ -731,11 +730,10 @@ public class GamePlay : MonoBehaviour
                 colSpinCompleted[i] = true;
             }
 
-            foreach (BoxCollider controller in listButtons)
+            foreach (BoxCollider button in listButtons)
             {
-                controller.enabled = true;
-                tk2dSlicedSprite sprite;
-                sprite = controller.GetComponentInChildren<tk2dSlicedSprite>();
+                button.enabled = true;
+                tk2dSlicedSprite sprite = button.GetComponentInChildren<tk2dSlicedSprite>();
                 sprite.color = Color.white;
             }
 
@@ -797,7 +795,7 @@ public class GamePlay : MonoBehaviour
                         continue;
                     }
                 }
-                controller.srenderer.enabled = ((controller.row >= 0) && (controller.row < 3)) ? true : false;
+                controller.srenderer.enabled = (controller.row >= 0) && (controller.row < 3);
             }
             // This becomes true only in the frame where spinning has already stopped and a column
             // was shifted, which means the frame after the falling edge.
