@@ -1,5 +1,5 @@
-// One test a job of ../shared/JOBS.md, through the scenes that example/ builds and its click, key and
-// wait path, then the rules that the jobs rest on.
+// One test for each thing the game does, through the scenes that example/ builds and its click, key
+// and wait path, then the rules that these rest on.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
